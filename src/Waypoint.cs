@@ -3,6 +3,7 @@ using UnityEngine;
 public class Waypoint : MonoBehaviour {
 	public enum WaypointType {
 		INTERMEDIATE, 
+		CONTINUE = INTERMEDIATE,
 		STOP
 	}
 
