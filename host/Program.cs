@@ -44,7 +44,6 @@ namespace Host {
                     player.Fire(target, words.Contains("head"));
                     break;
                 default:
-                    // The topmost button of that name or label: popups are drawn last.
                     Button button = Active<Button>().LastOrDefault(b => Matches(b.gameObject, command));
                     if (button == null) return "no button " + command;
                     button.onClick.Invoke();
@@ -59,11 +58,13 @@ namespace Host {
             || Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).GetComponent<Text>())
                 .Any(t => t != null && t.gameObject.activeSelf && string.Equals(t.text, command, StringComparison.OrdinalIgnoreCase));
 
-        /// <summary>Components on active objects, in drawing order.</summary>
+        /// <summary>Components on active objects in drawing order; UI only on the topmost screen, which covers the rest.</summary>
         static System.Collections.Generic.IEnumerable<T> Active<T>() where T : Component {
             System.Collections.Generic.IEnumerable<GameObject> Tree(GameObject go) =>
                 new[] { go }.Concat(Enumerable.Range(0, go.transform.childCount).SelectMany(i => Tree(go.transform.GetChild(i).gameObject)));
-            return Engine.Roots().SelectMany(Tree).Where(go => go.activeInHierarchy).Select(go => go.GetComponent<T>()).Where(c => c != null);
+            var roots = Engine.Roots().ToList();
+            if (typeof(T).Namespace == "UnityEngine.UI") roots = roots.Where(ShowsUI).TakeLast(1).ToList();
+            return roots.SelectMany(Tree).Where(go => go.activeInHierarchy).Select(go => go.GetComponent<T>()).Where(c => c != null);
         }
 
         /// <summary>The active UI, the soldiers in sight and the labels OnGUI drew.</summary>

@@ -159,7 +159,7 @@ namespace Host {
                 var wave = new EnemyWave { enemies = new List<AI>() };
                 for (int e = 0; e < EnemiesPerWave; e++)
                     wave.enemies.Add(Add<AI>(Obj("Enemy" + (w * EnemiesPerWave + e + 1), null, new Vector3(4 * e - 4, 0, 20 * w + 32)),
-                        ("factionNum", 2), ("damage", 4f), ("deadBodyPrefab", enemyBody)));
+                        ("factionNum", 2), ("damage", 8f), ("deadBodyPrefab", enemyBody)));
                 waves.Add(wave);
             }
 

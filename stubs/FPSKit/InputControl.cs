@@ -11,6 +11,12 @@ public class InputControl : MonoBehaviour
     public bool fireLocked;
     public bool zoomLocked;
 
+    // The stick is read each frame unless movement is locked; untouched here, it reads zero.
+    void Update ()
+    {
+        if (!movementLocked) { moveY = 0; sprintHold = false; }
+    }
+
     public void LockLook () { lookLocked = true; }
     public void UnlockLook () { lookLocked = false; }
     public void LockMovement () { movementLocked = true; }
