@@ -188,7 +188,7 @@ namespace Host {
                 ("explosionsPooler", pool));
             GameObject plane = Obj("Plane");
             Add<Rigidbody>(plane);
-            Add<AirPlane>(plane, ("planeVelocity", 40f), ("turn", 1.5f), ("targetDistanceThresh", 15f),
+            Add<AirPlane>(plane, ("planeVelocity", 40f), ("turn", 3f), ("targetDistanceThresh", 20f),
                 ("trailParticle", Add<ParticleSystem>(Obj("Trail", plane.transform))),
                 ("randomTrailColors", new[] { Color.white, new Color(0.8f, 0.8f, 0.8f), new Color(1f, 0.9f, 0.7f) }));
             Add<AirForceManager>(Obj("AirForce"), ("planePrefab", Engine.MakePrefab(plane)), ("minPlanes", 1), ("maxPlanes", 3),

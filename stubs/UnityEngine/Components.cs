@@ -122,8 +122,6 @@ namespace UnityEngine {
         public AnimationClip[] clips = new AnimationClip[0];
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
-        public bool isPlaying { get; private set; }
-
         /// <summary>The state of a clip listed in the component; null for any other name.</summary>
         public AnimationState this[string name] {
             get {
@@ -134,8 +132,7 @@ namespace UnityEngine {
         }
 
         public void Play() {
-            isPlaying = clip != null;
-            if (isPlaying) Engine.Print("animation: " + name + " plays " + clip.name);
+            if (clip != null) Engine.Print("animation: " + name + " plays " + clip.name);
         }
     }
 
@@ -151,14 +148,9 @@ namespace UnityEngine {
         public bool mute;
         public bool loop;
 
-        public bool isPlaying { get; private set; }
-
         public void Play() {
-            isPlaying = true;
             if (!mute) Heard(clip, loop ? "music" : "sound");
         }
-
-        public void Stop() => isPlaying = false;
 
         public void PlayOneShot(AudioClip clip) {
             if (!mute) Heard(clip, "sound");

@@ -126,10 +126,6 @@ namespace UnityEngine {
             if (!co.done) Engine.coroutines.Add(co);
             return co;
         }
-
-        public void StopAllCoroutines() {
-            foreach (Coroutine co in Engine.coroutines) if (co.owner == this) co.done = true;
-        }
     }
 
     public class Transform : Component {
@@ -156,7 +152,6 @@ namespace UnityEngine {
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
         public int childCount => children.Count;

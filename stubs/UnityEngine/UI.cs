@@ -37,7 +37,6 @@ namespace UnityEngine.Events {
         readonly List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke() {
@@ -51,8 +50,6 @@ namespace UnityEngine.Events {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke(T0 arg0) {
             InvokePersistent(arg0);
@@ -64,15 +61,13 @@ namespace UnityEngine.Events {
 namespace UnityEngine.UI {
     using UnityEngine.Events;
 
-    public class Graphic : Behaviour {
+    public class Text : Behaviour {
         public Color color = Color.white;
-    }
-
-    public class Text : Graphic {
         public string text = "";
     }
 
-    public class Image : Graphic {
+    public class Image : Behaviour {
+        public Color color = Color.white;
         public Sprite sprite;
         public float fillAmount = 1f;
     }
