@@ -13,7 +13,11 @@ public class MainMenuTests {
         Assert.Contains("share (Share via...): I'm playing this game: https://store.example.com/game", output);
         Assert.Contains("\"Do you really want to quit?\"", play.Do("key Escape"));
         Assert.DoesNotContain("quit?", play.Do("NO"));
-        play.Do("key Escape", "YES");
+        // Escape with a popup showing hides it rather than asking again.
+        Assert.DoesNotContain("quit?", play.Do("key Escape", "key Escape"));
+        Assert.False(Engine.QuitRequested);
+        Assert.Contains("=== LevelSelection ===", play.Do("Play"));
+        play.Do("Back", "key Escape", "YES");
         Assert.True(Engine.QuitRequested);
     }
 }
