@@ -71,10 +71,11 @@ namespace Host {
         public static string Screen() {
             var sb = new StringBuilder("=== " + Engine.Scene + (Time.timeScale == 0 ? " (paused)" : "") + " ===\n");
             foreach (GameObject root in Engine.Roots()) Describe(root, 0, sb);
-            string enemies = string.Join(", ", Active<AI>().Where(a => a.factionNum == 2).Select(a => $"{a.name} {a.hitPoints:0}hp"));
-            if (enemies != "") sb.AppendLine("enemies: " + enemies);
-            string allies = string.Join(", ", Active<AI>().Where(a => a.factionNum == 1).Select(a => $"{a.name} {a.hitPoints:0}hp"));
-            if (allies != "") sb.AppendLine("allies: " + allies);
+            AI[] soldiers = Active<AI>().ToArray();
+            foreach (var (faction, side) in new[] { (2, "enemies"), (1, "allies") }) {
+                string names = string.Join(", ", soldiers.Where(a => a.factionNum == faction).Select(a => $"{a.name} {a.hitPoints:0}hp"));
+                if (names != "") sb.AppendLine(side + ": " + names);
+            }
             foreach (string label in Engine.Labels) sb.AppendLine("label: " + label);
             return sb.ToString().TrimEnd();
         }

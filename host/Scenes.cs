@@ -39,15 +39,15 @@ namespace Host {
 
             GameObject menu = Obj("MainMenu");
             MainMenu mainMenu = Add<MainMenu>(menu, ("exitHeading", "EXIT"), ("exitMsg", "Do you really want to quit?"), ("settingsPrefab", SettingsPrefab()));
-            foreach (string name in new[] { "Play", "Settings", "MoreGames", "RateUs", "Share" }) Btn(menu.transform, name, mainMenu, name + "Btn_OnClick");
+            Buttons(menu.transform, mainMenu, "Play", "Settings", "MoreGames", "RateUs", "Share");
         }
 
         static GameObject SettingsPrefab() {
             GameObject root = Obj("SettingsDialog");
             Settings settings = Add<Settings>(root, ("minSensi", 0.5f), ("maxSensi", 5f));
             Label(root.transform, "Title", "SETTINGS");
-            foreach (string name in new[] { "MusicOn", "MusicOff", "SoundOn", "SoundOff" })
-                Set(settings, char.ToLower(name[0]) + name.Substring(1) + "Btn", Btn(root.transform, name, settings, name + "Btn_OnClick"));
+            foreach (Button button in Buttons(root.transform, settings, "MusicOn", "MusicOff", "SoundOn", "SoundOff"))
+                Set(settings, char.ToLower(button.name[0]) + button.name.Substring(1) + "Btn", button);
             Slider slider = Add<Slider>(Obj("AimSensitivity", root.transform), ("m_MinValue", 0.5f), ("m_MaxValue", 5f), ("m_Value", 0.5f));
             slider.onValueChanged.AddPersistentListener(settings, "AimSensiSlider_OnValueChanged");
             Set(settings, "aimSensiSlider", slider);
@@ -80,9 +80,7 @@ namespace Host {
             Set(selection, "levelLockedMsg", "Clear the levels before this one to unlock it.");
             Set(selection, "weaponWarningHeading", "WEAK WEAPON");
             Set(selection, "weaponWarningMsg", "This level calls for a stronger weapon. Visit the shop?");
-            Btn(root.transform, "Start", selection, "StartBtn_OnClick");
-            Btn(root.transform, "Weapons", selection, "WeaponsBtn_OnClick");
-            Btn(root.transform, "Back", selection, "BackBtn_OnClick");
+            Buttons(root.transform, selection, "Start", "Weapons", "Back");
         }
 
         static void WeaponSelectionScene() {
@@ -113,7 +111,7 @@ namespace Host {
             Set(shop, "equipBtn", Btn(root.transform, "Equip", shop, "EquipBtn_OnClick"));
             Set(shop, "noCashHeading", "NOT ENOUGH CASH");
             Set(shop, "noCashMsg", "Clear more levels to earn cash.");
-            Btn(root.transform, "Back", shop, "BackBtn_OnClick");
+            Buttons(root.transform, shop, "Back");
         }
 
         const int Waves = 2, EnemiesPerWave = 3;
@@ -174,7 +172,7 @@ namespace Host {
             GameObject ui = Obj("GameUI");
             GameUI gameUI = Add<GameUI>(ui, ("pauseScreenPrefab", PauseScreenPrefab()), ("playerHPTxt", Label(ui.transform, "Health", "100")),
                 ("playerHPImg", Img(ui.transform, "HealthIcon", Asset<Sprite>("health"))), ("ammoTxt", Label(ui.transform, "Ammo")));
-            Btn(ui.transform, "Pause", gameUI, "PauseBtn_OnClick");
+            Buttons(ui.transform, gameUI, "Pause");
 
             // The battlefield around the route.
             GameObject explosion = Obj("Explosion");
@@ -219,7 +217,7 @@ namespace Host {
             GameObject root = Obj("PauseScreen");
             PauseScreen pause = Add<PauseScreen>(root);
             Label(root.transform, "Title", "PAUSED");
-            foreach (string name in new[] { "Resume", "Restart", "Home" }) Btn(root.transform, name, pause, name + "Btn_OnClick");
+            Buttons(root.transform, pause, "Resume", "Restart", "Home");
             return Engine.MakePrefab(root);
         }
 
@@ -231,7 +229,7 @@ namespace Host {
             Set(screen, "headshotsTxt", Label(root.transform, "Headshots"));
             Set(screen, "headshotsCashTxt", Label(root.transform, "HeadshotsCash", "0"));
             Set(screen, "totalCashTxt", Label(root.transform, "TotalCash"));
-            foreach (string name in new[] { "Home", "Retry", "Next" }) Btn(root.transform, name, screen, name + "Btn_OnClick");
+            Buttons(root.transform, screen, "Home", "Retry", "Next");
             return Engine.MakePrefab(root);
         }
 
@@ -245,7 +243,7 @@ namespace Host {
                 Set(screen, field + "Heading", "VIDEO");
                 Set(screen, field + "Msg", text);
             }
-            foreach (string name in new[] { "Home", "Retry", "Skip" }) Btn(root.transform, name, screen, name + "Btn_OnClick");
+            Buttons(root.transform, screen, "Home", "Retry", "Skip");
             return Engine.MakePrefab(root);
         }
     }
