@@ -48,7 +48,7 @@ namespace Host {
             Label(root.transform, "Title", "SETTINGS");
             foreach (Button button in Buttons(root.transform, settings, "MusicOn", "MusicOff", "SoundOn", "SoundOff"))
                 Set(settings, char.ToLower(button.name[0]) + button.name.Substring(1) + "Btn", button);
-            Slider slider = Add<Slider>(Obj("AimSensitivity", root.transform), ("m_MinValue", 0.5f), ("m_MaxValue", 5f), ("m_Value", 0.5f));
+            Slider slider = Add<Slider>(Obj("AimSensitivity", root.transform));
             slider.onValueChanged.AddPersistentListener(settings, "AimSensiSlider_OnValueChanged");
             Set(settings, "aimSensiSlider", slider);
             Set(settings, "doneBtn", Btn(root.transform, "Done"));

@@ -186,6 +186,9 @@ public class LevelManager : MonoBehaviour {
         UnsubscribeNPCDeath();
         //UnSuscribe from player headshot event.
         player.HeadshotDelivered -= OnHeadshotDelivered;
+        //Unsuscribe from level satus events.
+        MissionCleared -= OnMissionCleared;
+        MissionFailed -= OnMissionFailed;
     }
 
     /// <summary>
@@ -694,11 +697,10 @@ public class LevelManager : MonoBehaviour {
         //Get selected weapon.
         Weapon sWeapon = weaponsInfo.SelectedWeapon;
         //Get WB.
-        WeaponBehavior wb = GetWeaponBehavior( sWeapon.name );
+        WeaponBehavior wb = GetWeaponBehavior( sWeapon.weaponName );
         //Select the weapon.
         if ( wb != null ) {
-            // The lookup uses the asset's object name, not weaponName as Awake does, so both must
-            // match the weapon GameObject for selection to happen.
+            // The lookup uses weaponName, as Awake does, which must match the weapon GameObject.
             StartCoroutine( player.PlayerWeaponsComponent.SelectWeapon( wb.weaponNumber, false, false ) );
         }
     }

@@ -175,11 +175,11 @@ public class LevelSelection : MonoBehaviour
     void ScrollToCurrentLevel ()
     {
         int levelsInRow = 5;
-        int totalRows = LevelLoader.Instance.TotalLevels / levelsInRow;
+        int totalRows = (LevelLoader.Instance.TotalLevels + levelsInRow - 1) / levelsInRow;
 
         // Row of the selection over the last row index: level 12 with 20 levels, 5 per row, is row
         // 2 of 0..3, giving 2 / 3 ≈ 0.67.
-        float lerpVal = ((selectedLvlIdx / levelsInRow) * 1f) / (totalRows - 1);
+        float lerpVal = ((selectedLvlIdx / levelsInRow) * 1f) / Mathf.Max (totalRows - 1, 1);
 
         ScrollTo (levelsScrollRect, lerpVal);
     }

@@ -59,11 +59,11 @@ public class NPCAutoMovement : MonoBehaviour
         while (continueMoving)
         {
             // Stops once the route is used up, so calling GoToNextDest again after the last
-            // waypoint does nothing.
+            // waypoint only restores the attack ranges below.
             if (currentWaypoint >= waypointGroup.wayPoints.Count)
             {
                 continueMoving = false;
-                yield break;
+                break;
             }
             
             Transform nextWaypoint = waypointGroup.wayPoints[currentWaypoint];
@@ -71,8 +71,7 @@ public class NPCAutoMovement : MonoBehaviour
             yield return StartCoroutine (GoToPositionCo (nextWaypoint));
         }
 
-        // Reached only when a STOP point or the last CONTINUE point ends the loop; the early yield
-        // break above skips this unlock.
+        // Reached when a STOP point or the last CONTINUE point ends the loop, or the route is used up.
         UnlockNPCAttack ();
     }
 

@@ -134,7 +134,7 @@ public class PlayerAutoMovement : MonoBehaviour
     IEnumerator LookAtDestCo (Vector3 dest, float speed)
     {
         // Slerping is turned off so the look angle follows the set rotationX directly; it is
-        // restored at the end of the turn.
+        // restored at the end of the turn, or at once when no turn is needed.
         player.MouseLookComponent.shouldSlerp = false;
         player.MouseLookComponent.Snap ();
 
@@ -155,7 +155,7 @@ public class PlayerAutoMovement : MonoBehaviour
         var targetX = startingX + deltaX;
         
         // If player is already facing the destination, break out
-        if (deltaX == 0) yield break;
+        if (deltaX == 0) { player.MouseLookComponent.shouldSlerp = true; yield break; }
 
         var timer = 0f;
         // speed is in full turns per second: a 90 degree turn at 0.5 takes 90 / 180 = 0.5 s.

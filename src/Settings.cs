@@ -76,11 +76,12 @@ public class Settings : MonoBehaviour {
 	}
 
 	private void InitAimSensiSlider() {
-		// Assigning the value or the range can clamp the value and raise onValueChanged, which may
-		// rewrite the stored sensitivity.
-		aimSensiSlider.value = Prefs.Instance.AimSensitivity;
+		// Assigning the range can clamp the value and raise onValueChanged, which rewrites the stored
+		// sensitivity, so it is read first and assigned once the range is set.
+		float aimSensi = Prefs.Instance.AimSensitivity;
 		aimSensiSlider.minValue = minSensi;
 		aimSensiSlider.maxValue = maxSensi;
+		aimSensiSlider.value = aimSensi;
 	}
 	#endregion
 }

@@ -31,9 +31,9 @@ public class Waypoint : MonoBehaviour {
 			Transform nextPoint = transform.parent.GetChild(currID + 1);
 			transform.LookAt(nextPoint);
 		}
-		else if(pointType == WaypointType.STOP)
+		else if(pointType == WaypointType.STOP && currID > 0)
 		{
-			// A STOP point at sibling index 0 has no previous sibling.
+			// Only past index 0: a STOP point at sibling index 0 has no previous sibling and is left as is.
 			Transform prevPoint = transform.parent.GetChild(currID - 1);
 			transform.rotation = prevPoint.rotation;
 		}

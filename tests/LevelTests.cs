@@ -53,6 +53,25 @@ public class RouteAndSquadTests {
         Assert.Equal(30f, Play.Get<AI>("Enemy4").attackRange);
         play.Do("wait 1");
         Assert.InRange(Vector3.Distance(Play.Get<AI>("Ally1").transform.position, new Vector3(0, 0, 40)), 0f, 4f);
+        // Past the end of the route an order to move on leaves the ally able to fight.
+        Play.Get<NPCAutoMovement>("Ally1").GoToNextDest(0.5f);
+        play.Do("wait 0.6");
+        Assert.Equal(30f, Play.Get<AI>("Ally1").attackRange);
+    }
+
+    [Fact]
+    public void ARouteThatStartsWithAStopKeepsItsFirstRotationAndTurnsTheRest() {
+        using var play = new Play();
+        var route = new GameObject("Route");
+        foreach (var (type, x) in new[] { (Waypoint.WaypointType.STOP, 0), (Waypoint.WaypointType.CONTINUE, 0), (Waypoint.WaypointType.STOP, 10) }) {
+            var point = new GameObject("Point");
+            point.transform.SetParent(route.transform, false);
+            point.transform.localPosition = new Vector3(x, 0, x == 0 ? route.transform.childCount : 2);
+            point.AddComponent<Waypoint>().pointType = type;
+        }
+        Assert.Equal(3, route.AddComponent<WaypointGroup>().wayPoints.Count);
+        Assert.Equal(Quaternion.identity, route.transform.GetChild(0).rotation);
+        Assert.Equal(90f, route.transform.GetChild(2).rotation.eulerAngles.y, 1);
     }
 
     [Fact]

@@ -18,6 +18,7 @@ public class SettingsTests {
         Assert.DoesNotContain("SETTINGS", play.Do("Done"));
         Assert.Equal(clicks, play.Count("sound: button_click"));
         Assert.Contains("[MusicOff]\n  [SoundOff]\n  AimSensitivity slider 2.5", play.Do("Settings"));
+        Assert.Equal("2.5", play.Saved("AimSensitivity"));
         Assert.Contains("[MusicOn]", play.Do("MusicOff"));
         Assert.False(Music.mute);
         Assert.Equal("1", play.Saved("MusicState"));
