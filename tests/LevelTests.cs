@@ -63,10 +63,11 @@ public class RouteAndSquadTests {
     public void ARouteThatStartsWithAStopKeepsItsFirstRotationAndTurnsTheRest() {
         using var play = new Play();
         var route = new GameObject("Route");
-        foreach (var (type, x) in new[] { (Waypoint.WaypointType.STOP, 0), (Waypoint.WaypointType.CONTINUE, 0), (Waypoint.WaypointType.STOP, 10) }) {
+        foreach (var (type, position) in new[] { (Waypoint.WaypointType.STOP, new Vector3(0, 0, 1)),
+            (Waypoint.WaypointType.CONTINUE, new Vector3(0, 0, 2)), (Waypoint.WaypointType.STOP, new Vector3(10, 0, 2)) }) {
             var point = new GameObject("Point");
             point.transform.SetParent(route.transform, false);
-            point.transform.localPosition = new Vector3(x, 0, x == 0 ? route.transform.childCount : 2);
+            point.transform.localPosition = position;
             point.AddComponent<Waypoint>().pointType = type;
         }
         Assert.Equal(3, route.AddComponent<WaypointGroup>().wayPoints.Count);
