@@ -76,7 +76,7 @@ public class LevelClearScreen : MonoBehaviour
 
         while (timer < duration)
         {
-            counter = Mathf.Lerp (startingCash, finalCash * 1f, timer / duration);
+            counter = Mathf.Lerp (startingCash, finalCash, timer / duration);
 
             cashTxt.text = Mathf.RoundToInt (counter).ToString ();
             // Unscaled time so the count-up is not frozen by timeScale 0.

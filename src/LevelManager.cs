@@ -469,7 +469,7 @@ public class LevelManager : MonoBehaviour {
         gameUI.EnableUI( false );
 
         //Instantiate new instance of popup.
-        GameObject levelClearScreen = Instantiate( levelClearScreenPrefab ) as GameObject;
+        GameObject levelClearScreen = Instantiate( levelClearScreenPrefab );
         // The delay above is waited in scaled time, before the pause. After it, the time scale
         // stays 0 while this screen is up.
         LevelClearScreen handler = levelClearScreen.GetComponent<LevelClearScreen>();
@@ -519,7 +519,7 @@ public class LevelManager : MonoBehaviour {
         gameUI.EnableUI( false );
 
         //Instantiate new instance of popup.
-        GameObject screen = Instantiate( levelFailScreenPrefab ) as GameObject;
+        GameObject screen = Instantiate( levelFailScreenPrefab );
         // The handler is optional. Without LevelFailScreen, the screen appears with no reason
         // text.
         LevelFailScreen levelFailScreen = screen.GetComponent<LevelFailScreen>();

@@ -43,7 +43,7 @@ public class WeaponsInfo : ScriptableObject {
             }
 
             //Sort by price.
-            weps.Sort(new System.Comparison<Weapon>((x, y) => x.price.CompareTo(y.price)));
+            weps.Sort((x, y) => x.price.CompareTo(y.price));
 
             return weps;
         }

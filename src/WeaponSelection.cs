@@ -136,12 +136,12 @@ public class WeaponSelection : MonoBehaviour {
 
 		// With integer ammo the 25% part truncates. Example: best 30 gives 30 + 7 = 37.
 		float totalAmmo = weaponsInfo.BestAmmoWeapon.ammo + (weaponsInfo.BestAmmoWeapon.ammo * 25 / 100);
-		float ammoFillAmount = (float) weapon.ammo / totalAmmo;
+		float ammoFillAmount = weapon.ammo / totalAmmo;
 		ammoBar.fillAmount = ammoFillAmount;
 
 		// No headroom is added here, so the best magazine fills the bar completely.
 		float totalMagSize = weaponsInfo.BestMagazineWeapon.magazineSize + (weaponsInfo.BestMagazineWeapon.magazineSize * 0 / 100);
-		float magFillAmount = (float) weapon.magazineSize / totalMagSize;
+		float magFillAmount = weapon.magazineSize / totalMagSize;
 		magazineSizeBar.fillAmount = magFillAmount;
 
 		// Uses inverse inaccuracy, so lower inaccuracy fills more. Example: best 0.5 gives 2 + 0.5
