@@ -34,9 +34,9 @@ public class NPCAutoMovement : MonoBehaviour
         player = GameObject.Find("FPS Player").transform;
         // distanceFromPlayer.x is the sideways offset and .y the forward offset; (2, 3) places the
         // NPC 2 units right and 3 ahead, facing the same way.
-        var plrPos = player.transform.position + player.transform.forward * distanceFromPlayer.y + player.transform.right * distanceFromPlayer.x;
+        var plrPos = player.position + player.forward * distanceFromPlayer.y + player.right * distanceFromPlayer.x;
 
-        transform.SetPositionAndRotation(plrPos, player.transform.rotation);
+        transform.SetPositionAndRotation(plrPos, player.rotation);
     }
 
     void Start ()
